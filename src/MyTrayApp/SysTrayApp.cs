@@ -151,18 +151,19 @@ namespace MyTrayApp
             catch (Exception ex)
             {          
                 // Any failure, including a timeout after 8 seconds or a JSON that will not parse,
-                // shows the off light with the error message as the tooltip.
+                // shows the off light with the error message, cut to the tooltip's 63 characters.
                 trayIcon.Icon = System.Drawing.Icon.FromHandle(off_bmp.GetHicon());
-                trayIcon.Text = ex.Message;
+                trayIcon.Text = ex.Message.Length > 63 ? ex.Message.Substring(0, 63) : ex.Message;
             }
         }
 
         protected override void OnLoad(EventArgs e)
         {
             // Hiding the form here keeps Application.Run's main window from appearing, so only the
-            // tray icon is visible.
-            Visible = false; // Hide form window.
+            // tray icon is visible. Under Mono, changing ShowInTaskbar recreates the window, shown,
+            // so it comes first.
             ShowInTaskbar = false; // Remove from taskbar.
+            Visible = false; // Hide form window.
 
             base.OnLoad(e);
         }
