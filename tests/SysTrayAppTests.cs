@@ -69,6 +69,29 @@ namespace MyTrayApp.Tests
         }
 
         [Fact]
+        public void ExitEndsTheProgram()
+        {
+            bool stuck = false;
+            var timer = new Timer { Interval = 500 };
+            timer.Tick += (sender, e) => { timer.Stop(); Menu("Exit"); };
+            // Should Exit leave the loop running, this ends it so that the test fails, not hangs.
+            var guard = new Timer { Interval = 5000 };
+            guard.Tick += (sender, e) =>
+            {
+                guard.Stop();
+                stuck = true;
+                typeof(Control).GetMethod("CreateHandle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(app, null);
+                Application.Exit();
+            };
+            timer.Start();
+            guard.Start();
+            Application.Run(app);
+            timer.Dispose();
+            guard.Dispose();
+            Assert.False(stuck);
+        }
+
+        [Fact]
         public void OptionsShowsAndSavesSettings()
         {
             string[] shown = null;
@@ -120,6 +143,11 @@ namespace MyTrayApp.Tests
             Assert.Equal("0.01  0.01  0.01", Tray.Text);
             AssertLight("green_bmp");
             Assert.Equal(2 * 60 * 1000, Field<System.Timers.Timer>("aTimer").Interval);
+
+            // A second poll reuses the light's icon rather than making (and leaking) a new handle.
+            IntPtr icon = Tray.Icon.Handle;
+            app.OnTimedEvent(null, null);
+            Assert.Equal(icon, Tray.Icon.Handle);
         }
 
         [Fact]

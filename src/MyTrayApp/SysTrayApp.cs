@@ -31,6 +31,7 @@ namespace MyTrayApp
         private Bitmap green_bmp;
         private Bitmap amber_bmp;
         private Bitmap red_bmp;
+        private System.Drawing.Icon off_icon, green_icon, amber_icon, red_icon;
 
         public SysTrayApp()
         {
@@ -58,9 +59,15 @@ namespace MyTrayApp
             green_bmp = new Bitmap("trafficlight_green.png");
             amber_bmp = new Bitmap("trafficlight_yellow.png");
             red_bmp = new Bitmap("trafficlight_red.png");
+            // Each light's icon is made once: a handle from GetHicon is never freed, so making one
+            // at every check would leak a handle each poll.
+            off_icon = System.Drawing.Icon.FromHandle(off_bmp.GetHicon());
+            green_icon = System.Drawing.Icon.FromHandle(green_bmp.GetHicon());
+            amber_icon = System.Drawing.Icon.FromHandle(amber_bmp.GetHicon());
+            red_icon = System.Drawing.Icon.FromHandle(red_bmp.GetHicon());
             // Add menu to tray icon and show it.
 
-            trayIcon.Icon = System.Drawing.Icon.FromHandle(off_bmp.GetHicon());
+            trayIcon.Icon = off_icon;
             trayIcon.ContextMenu = trayMenu;
             trayIcon.Visible = true;
         }
@@ -70,16 +77,16 @@ namespace MyTrayApp
 
 
         /// <summary>
-        /// Runs on a thread-pool thread, not the UI thread, so check() can run at the same time as
-        /// Check Now.
+        /// Runs on a thread-pool thread, not the UI thread; the lock keeps check() from running at
+        /// the same time as Check Now.
         /// </summary>
         public void OnTimedEvent(Object source, System.Timers.ElapsedEventArgs e)
         {
-            check();
+            lock (trayIcon) check();
         }
         private void OnCheckNow(object sender, EventArgs e)
         {
-           check();        
+           lock (trayIcon) check();
         }
         private void check()
         {
@@ -134,15 +141,15 @@ namespace MyTrayApp
                     // load stays amber rather than red.
                     if ((first > red) || (second > red) || (third > red))
                     { 
-                        trayIcon.Icon = System.Drawing.Icon.FromHandle(red_bmp.GetHicon());
+                        trayIcon.Icon = red_icon;
                     }
                     else if ((first > amber) || (second > amber) || (third > amber))
                     { 
-                        trayIcon.Icon = System.Drawing.Icon.FromHandle(amber_bmp.GetHicon());
+                        trayIcon.Icon = amber_icon;
                     }
                     else
                     {                         
-                        trayIcon.Icon = System.Drawing.Icon.FromHandle(green_bmp.GetHicon());
+                        trayIcon.Icon = green_icon;
 
                     }
                 }
@@ -152,7 +159,7 @@ namespace MyTrayApp
             {          
                 // Any failure, including a timeout after 8 seconds or a JSON that will not parse,
                 // shows the off light with the error message, cut to the tooltip's 63 characters.
-                trayIcon.Icon = System.Drawing.Icon.FromHandle(off_bmp.GetHicon());
+                trayIcon.Icon = off_icon;
                 trayIcon.Text = ex.Message.Length > 63 ? ex.Message.Substring(0, 63) : ex.Message;
             }
         }
@@ -170,6 +177,9 @@ namespace MyTrayApp
 
         private void OnExit(object sender, EventArgs e)
         {
+            // Under Mono, hiding the form in OnLoad destroys its window, and Application.Exit posts
+            // its quit message to that window, so the window is made again first.
+            if (!IsHandleCreated) CreateHandle();
             Application.Exit();
         }
         private void OnOptions(object sender, EventArgs e)
